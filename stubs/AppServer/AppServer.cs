@@ -10,7 +10,11 @@ using Mono.Data.Sqlite;
 
 namespace AppServer
 {
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
+    /// <summary>
+    /// One instance keeps the state for every session. An SQLite error in the AS_* members reaches
+    /// the client as a FaultException carrying SQLite's message.
+    /// </summary>
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, IncludeExceptionDetailInFaults = true)]
     public class AppServer : IAppServerWcfContract
     {
         readonly string user;
@@ -50,21 +54,6 @@ namespace AppServer
             }
         }
 
-        /// <summary>
-        /// Query for the AS_* members, where an SQLite error becomes a fault.
-        /// </summary>
-        List<object[]> FaultQuery(string sql, IList<object> values, out int changed)
-        {
-            try
-            {
-                return Query(sql, values, out changed);
-            }
-            catch (SqliteException ex)
-            {
-                throw new FaultException(ex.Message);
-            }
-        }
-
         static string Packet(List<object[]> rows)
         {
             return string.Join("\n", rows.Select(row => string.Join("\t", row)));
@@ -93,7 +82,7 @@ namespace AppServer
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData)
         {
             int changed;
-            List<object[]> rows = FaultQuery(CommandText == "" ? "SELECT * FROM " + ProviderName : CommandText, Params, out changed);
+            List<object[]> rows = Query(CommandText == "" ? "SELECT * FROM " + ProviderName : CommandText, Params, out changed);
             RecsOut = rows.Count;
             return Packet(rows);
         }
@@ -106,13 +95,13 @@ namespace AppServer
         public object AS_GetProviderNames()
         {
             int changed;
-            return Packet(FaultQuery("SELECT name FROM sqlite_master WHERE type = 'table'", new object[0], out changed));
+            return Packet(Query("SELECT name FROM sqlite_master WHERE type = 'table'", new object[0], out changed));
         }
 
         public object AS_GetParams(string ProviderName, ref object OwnerData)
         {
             int changed;
-            return string.Join("\t", FaultQuery("PRAGMA table_info(" + ProviderName + ")", new object[0], out changed).Select(column => column[1]));
+            return string.Join("\t", Query("PRAGMA table_info(" + ProviderName + ")", new object[0], out changed).Select(column => column[1]));
         }
 
         public object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData)
@@ -123,7 +112,7 @@ namespace AppServer
         public void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData)
         {
             int changed;
-            FaultQuery(CommandText, Params == null ? new object[0] : new[] { Params }, out changed);
+            Query(CommandText, Params == null ? new object[0] : new[] { Params }, out changed);
             Params = changed;
         }
 
