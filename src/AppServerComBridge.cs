@@ -42,9 +42,9 @@ namespace LegacyAppServerBridge
         {
             Set_Appserver(g_valueA, g_valueB);
 
-            // A result of 1 counts as login failure. ProgramLogin returns 0 when the connection
-            // itself fails again, so this check treats that case as success and does not throw.
-            if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
+            // A result of 1 counts as login failure. ProgramLogin returns 0 also when the connection
+            // itself fails again, and then sets g_data_out to the integer 0 rather than an array.
+            if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1 || g_data_out is int)
             {
                 throw (new COMException(g_Txterror));
             }
@@ -55,12 +55,14 @@ namespace LegacyAppServerBridge
 
         /// <summary>
         /// Stores the endpoint values first so that later reconnects can reuse them. The old
-        /// channel is replaced without being closed.
+        /// channel, which may be faulted, is aborted before it is replaced.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((IClientChannel)com).Abort();
             KactusDiscovery.ServiceWrapper<LegacyAppServerBridge.ServiceReference.IAppServerWcfContract> cCom = new KactusDiscovery.ServiceWrapper<LegacyAppServerBridge.ServiceReference.IAppServerWcfContract>(valueA, valueB);
             com = cCom.Channel;
 
@@ -140,9 +142,8 @@ namespace LegacyAppServerBridge
             try
             {
                 object datos = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref PARAMS, ref OwnerData);
-                // Params is reset to an empty string after every successful call. The server's
-                // changes to PARAMS are never copied back to the caller.
-                Params = "";
+                // The server's PARAMS, with any output values, go back to the caller.
+                Params = PARAMS;
                 return datos;
             }
             catch (FaultException ex)
@@ -153,14 +154,14 @@ namespace LegacyAppServerBridge
             {
                 InicializaServer();
                 object datos = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref PARAMS, ref OwnerData);
-                Params = "";
+                Params = PARAMS;
                 return datos;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
                 object datos = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref PARAMS, ref OwnerData);
-                Params = "";
+                Params = PARAMS;
                 return datos;
             }
             catch (Exception ex)

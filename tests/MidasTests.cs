@@ -21,12 +21,12 @@ namespace LegacyAppServerBridge.Tests
             Assert.Equal(2, recs);
 
             Assert.Equal("text", bridge.AS_GetRecords("", -1, out recs, 0, "SELECT typeof(?)", ref param, ref owner));
-            Assert.Equal("", param);
+            Assert.Equal(new object[] { "" }, param);
 
             param = 2;
             Assert.Equal("Luis", bridge.AS_GetRecords("", -1, out recs, 0, "SELECT nombre FROM empleados WHERE codigo = ?", ref param, ref owner));
             Assert.Equal(1, recs);
-            Assert.Equal("", param);
+            Assert.Equal(new object[] { 2 }, param);
         }
 
         [Fact]

@@ -12,7 +12,10 @@ namespace KactusDiscovery
         {
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
             EndpointAddress address = new EndpointAddress(string.Format("net.tcp://{0}:{1}/{2}", host, port, typeof(T).Name));
-            Channel = new ChannelFactory<T>(binding, address).CreateChannel();
+            ChannelFactory<T> factory = new ChannelFactory<T>(binding, address);
+            Channel = factory.CreateChannel();
+            // The factory goes with its channel: closing or aborting the channel aborts it.
+            ((ICommunicationObject)Channel).Closed += delegate { factory.Abort(); };
         }
 
         public T Channel { get; private set; }
