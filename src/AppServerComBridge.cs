@@ -26,8 +26,8 @@ namespace LegacyAppServerBridge
         object g_data_in = null;
         object g_data_out = null;
         string g_Txterror = null;
-        string g_valueA = null;
-        string g_valueB = null;
+        string g_host = null;
+        string g_port = null;
 
         public AppServerComBridge()
         {
@@ -40,7 +40,7 @@ namespace LegacyAppServerBridge
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
 
             // A result of 1 counts as login failure. ProgramLogin returns 0 also when the connection
             // itself fails again, and then sets g_data_out to the integer 0 rather than an array.
@@ -57,13 +57,13 @@ namespace LegacyAppServerBridge
         /// Stores the endpoint values first so that later reconnects can reuse them. The old
         /// channel, which may be faulted, is aborted before it is replaced.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             if (com != null)
                 ((IClientChannel)com).Abort();
-            KactusDiscovery.ServiceWrapper<LegacyAppServerBridge.ServiceReference.IAppServerWcfContract> cCom = new KactusDiscovery.ServiceWrapper<LegacyAppServerBridge.ServiceReference.IAppServerWcfContract>(valueA, valueB);
+            KactusDiscovery.ServiceWrapper<LegacyAppServerBridge.ServiceReference.IAppServerWcfContract> cCom = new KactusDiscovery.ServiceWrapper<LegacyAppServerBridge.ServiceReference.IAppServerWcfContract>(host, port);
             com = cCom.Channel;
 
         }

@@ -14,7 +14,7 @@ namespace LegacyAppServerBridge
         /// <summary>
         /// Must be called before any other member, because it creates the channel the others use.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         /// <summary>
         /// A return of 1 means the server rejected the login. A return of 0 can also mean the
         /// connection failed, in which case the text is in p_txtError.
