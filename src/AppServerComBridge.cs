@@ -63,8 +63,7 @@ namespace LegacyAppServerBridge
             g_port = port;
             if (com != null)
                 ((IClientChannel)com).Abort();
-            KactusDiscovery.ServiceWrapper<LegacyAppServerBridge.ServiceReference.IAppServerWcfContract> cCom = new KactusDiscovery.ServiceWrapper<LegacyAppServerBridge.ServiceReference.IAppServerWcfContract>(host, port);
-            com = cCom.Channel;
+            com = new KactusDiscovery.ServiceWrapper<ServiceReference.IAppServerWcfContract>(host, port).Channel;
 
         }
 
@@ -130,9 +129,7 @@ namespace LegacyAppServerBridge
                 Params = "";
             object[] PARAMS;
 
-            // The DBNull test is always true once the first test holds. Only the array type check
-            // decides this branch.
-            if (Params is Object[] && !(Params is DBNull))
+            if (Params is Object[])
                 PARAMS = (object[])Params;
             else
             {
@@ -470,8 +467,7 @@ namespace LegacyAppServerBridge
             try
             {
                 object[] miData = (object[])pDataIN;
-                int resultado = com.GenerarRMT(miData);
-                return resultado;
+                return com.GenerarRMT(miData);
             }
             catch (FaultException ex)
             {
